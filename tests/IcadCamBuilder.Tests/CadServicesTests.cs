@@ -109,7 +109,7 @@ namespace IcadCamBuilder.Tests
         [Fact]
         public void BlindAll_Sends250PartsAsCommandsOf100_100_50()
         {
-            var parts = TestData.CadOutput(() =>
+            string created = TestData.CadOutput(() =>
             {
                 IcadService.Initialize();
                 Enumerable.Range(0, 250).ToList().ForEach(i => SxEntPart.create(new SxEnt[0], "Part" + i, "", 0));
@@ -119,7 +119,7 @@ namespace IcadCamBuilder.Tests
 
             var commands = output.Split('\n').Where(line => line.Contains(";BLDINV")).ToList();
             Assert.Equal(new[] { 100, 100, 50 }, commands.Select(c => Regex.Matches(c, "@PICKID ID").Count));
-            Assert.Contains(Regex.Match(parts, @"-> ID (\d+)\s*$").Groups[1].Value + " IDEND | @GO", commands[2]);
+            Assert.Contains(Regex.Match(created, @"-> ID (\d+)\s*$").Groups[1].Value + " IDEND | @GO", commands[2]);
         }
 
         [Fact]
