@@ -408,7 +408,7 @@ namespace IcadCamBuilder.Services
                     ";TD4MAK;JKT0\n" +
                     "@IOFF ;OPNPD\n" +
                     "@IOFF ;OUTCRT\n" +
-                    $"{pos.x} {pos.y} {pos.z} ,\n" +
+                    FormattableString.Invariant($"{pos.x} {pos.y} {pos.z} ,\n") +
                     "@GO\n" +
                     ".SHORI /1/\n" +
                     ".PARTSNAME /Groove                                  /\n" +
@@ -1109,10 +1109,11 @@ namespace IcadCamBuilder.Services
 
         private static void CreateSolid(SxPos pos)
         {
-            // Coordinates are written with the default double formatting of the current culture.
+            // Coordinates are written with the invariant culture, so the decimal separator is a point
+            // under any locale and does not clash with the comma after them.
             SxSys.command($"" +
                 $";SOLID\n" +
-                $"{pos.x} {pos.y} {pos.z} ,\n" +
+                FormattableString.Invariant($"{pos.x} {pos.y} {pos.z} ,\n") +
                 $"@GO"
                 , false
             );
@@ -1126,8 +1127,8 @@ namespace IcadCamBuilder.Services
                 $";BSLN3" +
                 $";PTP3;LLIN\n" +
                 $"@IOFF ;TRN" +
-                $"{pos1.x} {pos1.y} {pos1.z} ,\n" +
-                 $"{pos2.x} {pos2.y} {pos2.z} ,\n",
+                FormattableString.Invariant($"{pos1.x} {pos1.y} {pos1.z} ,\n") +
+                 FormattableString.Invariant($"{pos2.x} {pos2.y} {pos2.z} ,\n"),
                 false
             );
         }

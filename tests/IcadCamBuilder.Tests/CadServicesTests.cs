@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -50,6 +51,28 @@ namespace IcadCamBuilder.Tests
                 "createCylinder3D", "createCylinder3D", "mode 2", "mode 3",
                 $";SOLID\\n{Math.Cos(angle) * 50} 5 {-Math.Sin(angle) * 50} ,", ";TD4MAK");
             Assert.Single(Regex.Matches(output, "createLoft3D"));
+        }
+
+        [Fact]
+        public void CylindricalCam_WritesSeedPointWithDecimalPointUnderCommaLocale()
+        {
+            var profile = Profile(DwellRiseDwell);
+            var original = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            string output;
+            try
+            {
+                output = TestData.CadOutput(() => BuildCylindricalCam(profile, CancellationToken.None));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = original;
+            }
+
+            // ;SOLID と ;TD4MAK の座標はどちらも小数点で書かれ、区切りのカンマと混ざらない
+            double angle = 20 * Math.PI / 180;
+            string seed = FormattableString.Invariant($"\\n{Math.Cos(angle) * 50} 5 {-Math.Sin(angle) * 50} ,\\n");
+            Assert.Equal(2, Regex.Matches(output, Regex.Escape(seed)).Count);
         }
 
         [Fact]
