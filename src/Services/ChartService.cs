@@ -25,16 +25,16 @@ namespace IcadCamBuilder.Services
                 // Columns are read by position: 0 angle, 1 lift, 2 velocity. Each series takes a
                 // row only when its two cells parse, so an empty velocity cell still plots the
                 // lift.
-                bool isLift = double.TryParse(row.Cells[0].Value?.ToString(), out double angle);
-                bool isVelocity = double.TryParse(row.Cells[1].Value?.ToString(), out double lift);
-                bool isfollowerAngle = double.TryParse(row.Cells[2].Value?.ToString(), out double velocity);
+                bool isAngle = double.TryParse(row.Cells[0].Value?.ToString(), out double angle);
+                bool isLift = double.TryParse(row.Cells[1].Value?.ToString(), out double lift);
+                bool isVelocity = double.TryParse(row.Cells[2].Value?.ToString(), out double velocity);
 
-                if (isLift && isVelocity)
+                if (isAngle && isLift)
                 {
                     chart.Series["CamLift"].Points.AddXY(angle, lift);
                 }
 
-                if (isLift && isfollowerAngle)
+                if (isAngle && isVelocity)
                 {
                     chart.Series["CamVelocity"].Points.AddXY(angle, velocity);
                 }
