@@ -56,7 +56,7 @@ namespace IcadCamBuilder.Services
                 profile,
                 CreateCylindricalAssemblyPlane,
                 CreateCylindricalSweptArc,
-                CreateCylindricalGrooveSylinder,
+                CreateCylindricalGrooveCylinder,
                 token
             );
         }
@@ -368,30 +368,30 @@ namespace IcadCamBuilder.Services
                 }
 
                 // 速度が 0 でない最初の点を抽出する
-                var nonZeroRadiusPoint = profile.Points.FirstOrDefault(p => Math.Abs(p.Velocity) > 1e-6);
+                var nonZeroVelocityPoint = profile.Points.FirstOrDefault(p => Math.Abs(p.Velocity) > 1e-6);
                 // When every velocity is within 1e-6 of zero, the first point is used.
-                if (nonZeroRadiusPoint == null) nonZeroRadiusPoint = profile.Points[0];
+                if (nonZeroVelocityPoint == null) nonZeroVelocityPoint = profile.Points[0];
                 // The value is in radians. The seed point lies on the cam curve: for the cylinder
                 // at height Lift on CamRadius, for the face cam at radius CamRadius + Lift in the
                 // XY plane.
-                double rotationDegrees = nonZeroRadiusPoint.Angle * Math.PI / 180.0;
+                double rotationRadians = nonZeroVelocityPoint.Angle * Math.PI / 180.0;
 
                 SxPos pos;
                 if (createGrooveCylinder != null)
                 {
                     pos = new SxPos(
-                         Math.Cos(rotationDegrees) * radius,
-                         nonZeroRadiusPoint.Lift,
-                        -Math.Sin(rotationDegrees) * radius
+                         Math.Cos(rotationRadians) * radius,
+                         nonZeroVelocityPoint.Lift,
+                        -Math.Sin(rotationRadians) * radius
                     );
                 }
                 else
                 {
-                    double rotationRadius = radius + nonZeroRadiusPoint.Lift;
+                    double rotationRadius = radius + nonZeroVelocityPoint.Lift;
 
                     pos = new SxPos(
-                        Math.Cos(rotationDegrees) * rotationRadius,
-                        Math.Sin(rotationDegrees) * rotationRadius,
+                        Math.Cos(rotationRadians) * rotationRadius,
+                        Math.Sin(rotationRadians) * rotationRadius,
                         0
                      );
                 }
@@ -404,7 +404,7 @@ namespace IcadCamBuilder.Services
 
                 // The fixed command lines are sent as one string. Only the coordinate line varies
                 // and takes pos from above.
-                string recodingApt =
+                string grooveCommand =
                     ";TD4MAK;JKT0\n" +
                     "@IOFF ;OPNPD\n" +
                     "@IOFF ;OUTCRT\n" +
@@ -419,7 +419,7 @@ namespace IcadCamBuilder.Services
 
                 CheckCancellation(token);
 
-                SxSys.command(recodingApt, false);
+                SxSys.command(grooveCommand, false);
 
                 CheckCancellation(token);
 
@@ -581,30 +581,29 @@ namespace IcadCamBuilder.Services
 
         private static CamSection CreateCylindricalAssemblyPlane(SxWindow window, CamPoint point, double radius, double followRadius, double depth)
         {
-            // The value is in radians.
-            double rotationDegrees = point.Angle * Math.PI / 180.0;
+            double rotationRadians = point.Angle * Math.PI / 180.0;
 
             SxPos origin = new SxPos
             {
-                x = Math.Cos(rotationDegrees) * radius,
+                x = Math.Cos(rotationRadians) * radius,
                 y = point.Lift,
-                z = -1 * Math.Sin(rotationDegrees) * radius
+                z = -1 * Math.Sin(rotationRadians) * radius
 
             };
 
             // The normal is the backward tangent of the cam path per degree of rotation.
             // 2π·radius/360 is the arc length per degree, so Velocity is used as lift per degree.
             // Example: radius 50 gives 0.873 per degree, and Velocity 0.5 gives y ≈ −0.573.
-            double x = Math.Sin(rotationDegrees);
+            double x = Math.Sin(rotationRadians);
             double y = -1 * point.Velocity / (Math.PI * 2 * radius / 360.0);
-            double z = Math.Cos(rotationDegrees);
+            double z = Math.Cos(rotationRadians);
 
             SxVec normal = new SxVec(x, y, z);
 
             // Radial direction from the Y axis through the point.
-            x = Math.Cos(rotationDegrees);
+            x = Math.Cos(rotationRadians);
             y = 0;
-            z = -1 * Math.Sin(rotationDegrees);
+            z = -1 * Math.Sin(rotationRadians);
 
             SxVec developed = new SxVec(x, y, z);
 
@@ -675,7 +674,7 @@ namespace IcadCamBuilder.Services
             return section;
         }
 
-        private static SxEntSeg[] CreateCylindricalGrooveSylinder(SxWindow window, double maxHeight, double minHeight, double radius, double followRadius, double depth)
+        private static SxEntSeg[] CreateCylindricalGrooveCylinder(SxWindow window, double maxHeight, double minHeight, double radius, double followRadius, double depth)
         {
             // 表示の切り替え
             window.setSysView(1);
@@ -694,13 +693,13 @@ namespace IcadCamBuilder.Services
             SxEntSeg cylinder1 = SxEntSeg.createCylinder3D(origin, radius * 2, maxHeight - minHeight + followRadius * 4, normal, developed);
 
             // 内側の円筒の作成
-            SxEntSeg[] wg = new SxEntSeg[1];
+            SxEntSeg[] innerCylinders = new SxEntSeg[1];
             // Inner diameter 2·(radius − depth) leaves a wall depth thick. The sections reach
             // 0.2·depth beyond both of its faces.
-            wg[0] = SxEntSeg.createCylinder3D(origin, (radius - depth) * 2, maxHeight - minHeight + followRadius * 4, normal, developed);
+            innerCylinders[0] = SxEntSeg.createCylinder3D(origin, (radius - depth) * 2, maxHeight - minHeight + followRadius * 4, normal, developed);
 
             // 円筒の差し引き
-            cylinder1.execBoolean(wg, 2, true);
+            cylinder1.execBoolean(innerCylinders, 2, true);
 
             return new SxEntSeg[] { cylinder1 };
         }
@@ -827,15 +826,15 @@ namespace IcadCamBuilder.Services
         /// <returns></returns>
         private static CamSection CreateFaceAssemblyPlane(SxWindow window, CamPoint point, double radius, double followRadius, double depth)
         {
-            double rotationDegrees = point.Angle * Math.PI / 180.0;
+            double rotationRadians = point.Angle * Math.PI / 180.0;
             // Polar radius of the cam curve. Example: Angle 0, radius 50, Lift 5 puts the origin
             // at (55, 0, 0).
             double currentRadius = radius + point.Lift;
 
             SxPos origin = new SxPos
             {
-                x = Math.Cos(rotationDegrees) * currentRadius,
-                y = Math.Sin(rotationDegrees) * currentRadius,
+                x = Math.Cos(rotationRadians) * currentRadius,
+                y = Math.Sin(rotationRadians) * currentRadius,
                 z = 0
             };
 
@@ -844,8 +843,8 @@ namespace IcadCamBuilder.Services
             // and currentRadius·π/180 is the arc length per degree. Example: Angle 0,
             // currentRadius 55, Velocity 0 gives (0, 0.96), normalised to (0, 1).
             double currentRadiusVelocity = currentRadius * Math.PI / 180.0;
-            double dXdTheta = backwardAngularVelocity * Math.Cos(rotationDegrees) - currentRadiusVelocity * Math.Sin(rotationDegrees);
-            double dYdTheta = backwardAngularVelocity * Math.Sin(rotationDegrees) + currentRadiusVelocity * Math.Cos(rotationDegrees);
+            double dXdTheta = backwardAngularVelocity * Math.Cos(rotationRadians) - currentRadiusVelocity * Math.Sin(rotationRadians);
+            double dYdTheta = backwardAngularVelocity * Math.Sin(rotationRadians) + currentRadiusVelocity * Math.Cos(rotationRadians);
             double tangentLength = Math.Sqrt(dXdTheta * dXdTheta + dYdTheta * dYdTheta);
 
             // tangentLength is √(Velocity² + (currentRadius·π/180)²). It only falls below 1e-6
@@ -1143,35 +1142,34 @@ namespace IcadCamBuilder.Services
         )
         {
             // 度をラジアンに変換する
-            double aa = alpha * Math.PI / 180.0;
-            // aa holds alpha (X axis), a holds beta (Y axis), b holds gamma (Z axis).
-            double a = beta * Math.PI / 180.0;
-            double b = gamma * Math.PI / 180.0;
+            double alphaRadians = alpha * Math.PI / 180.0;
+            double betaRadians = beta * Math.PI / 180.0;
+            double gammaRadians = gamma * Math.PI / 180.0;
 
-            double ca = Math.Cos(aa);
-            double sa = Math.Sin(aa);
+            double ca = Math.Cos(alphaRadians);
+            double sa = Math.Sin(alphaRadians);
 
-            double cae = Math.Cos(a);
-            double sae = Math.Sin(a);
+            double cb = Math.Cos(betaRadians);
+            double sb = Math.Sin(betaRadians);
 
-            double cb = Math.Cos(b);
-            double sb = Math.Sin(b);
+            double cg = Math.Cos(gammaRadians);
+            double sg = Math.Sin(gammaRadians);
 
             SxMatrix3 matrix = new SxMatrix3();
 
             // vec[i] holds row i of Rz(gamma)·Ry(beta)·Rx(alpha). All angles zero give the
             // identity.
-            matrix.vec[0].x = cb * cae;
-            matrix.vec[1].x = sb * cae;
-            matrix.vec[2].x = -sae;
+            matrix.vec[0].x = cg * cb;
+            matrix.vec[1].x = sg * cb;
+            matrix.vec[2].x = -sb;
 
-            matrix.vec[0].y = cb * sae * sa - sb * ca;
-            matrix.vec[1].y = sb * sae * sa + cb * ca;
-            matrix.vec[2].y = cae * sa;
+            matrix.vec[0].y = cg * sb * sa - sg * ca;
+            matrix.vec[1].y = sg * sb * sa + cg * ca;
+            matrix.vec[2].y = cb * sa;
 
-            matrix.vec[0].z = cb * sae * ca + sb * sa;
-            matrix.vec[1].z = sb * sae * ca - cb * sa;
-            matrix.vec[2].z = cae * ca;
+            matrix.vec[0].z = cg * sb * ca + sg * sa;
+            matrix.vec[1].z = sg * sb * ca - cg * sa;
+            matrix.vec[2].z = cb * ca;
 
             return matrix;
         }
