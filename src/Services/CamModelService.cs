@@ -790,10 +790,10 @@ namespace IcadCamBuilder.Services
                 {
                     x = 0,
                     y = 0,
-                    z = Math.Round((double)-depth, 8)
+                    z = Math.Round(-depth, 8)
                 };
 
-                double sweepDistance = Math.Round((double)depth, 8);
+                double sweepDistance = Math.Round(depth, 8);
 
                 SxEntSeg[] objects = SxEntSeg.createSwept(path, sweepDistance, support, false);
                 if (objects == null || objects.Length == 0)
@@ -838,13 +838,12 @@ namespace IcadCamBuilder.Services
                 z = 0
             };
 
-            double backwardAngularVelocity = point.Velocity;
             // Change of x and y per degree of rotation: Velocity is the radius change per degree,
             // and currentRadius·π/180 is the arc length per degree. Example: Angle 0,
             // currentRadius 55, Velocity 0 gives (0, 0.96), normalised to (0, 1).
             double currentRadiusVelocity = currentRadius * Math.PI / 180.0;
-            double dXdTheta = backwardAngularVelocity * Math.Cos(rotationRadians) - currentRadiusVelocity * Math.Sin(rotationRadians);
-            double dYdTheta = backwardAngularVelocity * Math.Sin(rotationRadians) + currentRadiusVelocity * Math.Cos(rotationRadians);
+            double dXdTheta = point.Velocity * Math.Cos(rotationRadians) - currentRadiusVelocity * Math.Sin(rotationRadians);
+            double dYdTheta = point.Velocity * Math.Sin(rotationRadians) + currentRadiusVelocity * Math.Cos(rotationRadians);
             double tangentLength = Math.Sqrt(dXdTheta * dXdTheta + dYdTheta * dYdTheta);
 
             // tangentLength is √(Velocity² + (currentRadius·π/180)²). It only falls below 1e-6
@@ -1073,10 +1072,6 @@ namespace IcadCamBuilder.Services
                 {
                     throw new Exception(
                         $"Section[{i}] の Segments が空です。");
-                }
-
-                for (int j = 0; j < section.Segments.Length; j++)
-                {
                 }
 
                 // Each section supplies its outline, its ReferencePos as support and its Origin.
