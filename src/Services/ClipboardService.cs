@@ -1,7 +1,4 @@
 using System;
-using System.CodeDom;
-using System.CodeDom.Compiler;
-using System.Deployment.Internal;
 using System.Windows.Forms;
 
 namespace IcadCamBuilder.Services
